@@ -1,0 +1,7 @@
+using UnityEngine;
+using AFramework;
+
+public class FyberManager : Singleton<FyberManager>
+{
+    
+}
