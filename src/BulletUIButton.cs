@@ -49,14 +49,14 @@ public class BulletUIButton : UIBehaviour
             string description = string.Empty;
             switch (mConfig.RequirementType)
             {
-                case LockType.Level:
+                case LockType.LevelRequirement:
                     description = string.Format("Complete level {0} to unlock!", mConfig.RequirementValue - 1);
                     break;
                 case LockType.PlayDate:
                     description = string.Format("Play {0} days to unlock!\nCurrent {1}/{0}", mConfig.RequirementValue, Singleton<GameData>.instance.Playday);
                     break;
             }
-            PopupUI.OpenUnlockPopup(description, (int)mConfig.BulletId);
+            PopupUI.OpenUnlockPopup(description, (int)mConfig.BulletId, null);
         }
     }
 

@@ -5,6 +5,8 @@ public enum LockType
     None,
     Reward,
     Stage,
+    LevelRequirement,
+    PlayDate,
 }
 
 [System.Serializable]

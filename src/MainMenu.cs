@@ -8,7 +8,6 @@
 using ZALDATO;
 using System;
 using UnityEngine;
-using Unity;
 using UnityEngine.UI;
 using AFramework.UI;
 

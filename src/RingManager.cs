@@ -183,7 +183,7 @@ public class RingManager : ManualSingletonMono<RingManager>
         {
             mCurrentCombo++;
             _ComboText.SetText("Combo x" + mCurrentCombo);
-            _ComboText.StartEffect();
+            _ComboText.StartEffect(null, 0f);
             if (EventComboUpdated != null)
             {
                 EventComboUpdated();

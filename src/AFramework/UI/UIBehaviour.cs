@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AFramework.UI
+{
+    /// <summary> Base of the menus, popups and UI singletons. </summary>
+    public class UIBehaviour : MonoBehaviour
+    {
+    }
+}
