@@ -83,6 +83,7 @@ public static class Program
 		Dictionary<string, int> counts = new Dictionary<string, int>();
 		Color top = RenderSettings.skybox.GetColor("_ColorHigh"), bottom = RenderSettings.skybox.GetColor("_ColorLow");
 		Console.WriteLine("Sky: " + top + " / " + bottom);
+		if (Camera.main.transform.position != Scene.CameraPosition) { Console.WriteLine("Camera: " + Camera.main.transform.position); }
 		foreach (GameObject go in Engine.Objects.Where(Visible))
 		{
 			Text text = go.GetComponent<Text>();
