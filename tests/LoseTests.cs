@@ -23,6 +23,21 @@ public class LoseTests
 	}
 
 	[Fact]
+	public void ARedBlockBreaksTheBallAndLoses()
+	{
+		using (Play play = new Play())
+		{
+			play.Save("{\"GameLevel\":6,\"UnlockedBullet\":[0,1]}");
+			string[] looks = Play.Looks(play.Run(Play.FirstShot, Play.NextShot, Play.NextShot, Play.NextShot,
+				"wait 2.1", "tap", Play.NextShot, Play.NextShot, "wait 2.3", "look", "tap", "wait 0.3", "look"));
+			Assert.Contains("Block(Clone) [Cube] x4, Block(Clone) [RedDead] x4, Ball(Clone) x1", looks[1]);
+			Assert.Contains("sound: MISS", looks[1]);
+			Assert.Contains("MissText: Miss!", looks[2]);
+			Assert.Contains("Block(Clone) [RedDead] x4, Piece x4", looks[2]);
+		}
+	}
+
+	[Fact]
 	public void RebornByVideoGoesOnWithTheRingAndTheScore()
 	{
 		using (Play play = new Play())
