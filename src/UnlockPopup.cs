@@ -33,22 +33,22 @@ public class UnlockPopup : UIBehaviour
     // Use this for initialization
     void Awake()
     {
-        // On close, the popup hides first, then the callback runs, and only then is the bullet
-        // slot hidden and the bullet returned to the pool.
+        // On close, the popup hides first, then the bullet slot is hidden and the bullet returned
+        // to the pool, and only then does the callback run, so that a popup it opens keeps its bullet.
         CloseButton.onClick.AddListener(() =>
         {
             SoundManager.instance.PlaySFX(SoundManager.SOUND_SFX.BUTTONCLICK);
             this.gameObject.SetActive(false);
-            if (mCallback != null)
-            {
-                mCallback();
-            }
-
             RightBulletUIObj.gameObject.SetActive(false);
             if (mBullet != null)
             {
                 mBullet.ReturnToPool();
                 mBullet = null;
+            }
+
+            if (mCallback != null)
+            {
+                mCallback();
             }
         });
     }

@@ -49,7 +49,7 @@ public class WeaponTests
 			Assert.Contains("DescriptionText: You have unlock new bullet!", looks[1]);
 			Assert.Contains("Spinner(Clone) x2", looks[1]);
 			Assert.Contains("DescriptionText: You have unlock new bullet!", looks[2]);
-			Assert.Contains("Heavy(Clone)", looks[2]);
+			Assert.Contains("Heavy(Clone) x2", looks[2]);
 			Assert.DoesNotContain("DescriptionText", looks[3]);
 			Assert.Contains("Heavy(Clone) x1", looks[3]);
 			Assert.Contains("\"SelectedBullet\":2,\"UnlockedBullet\":[0,1,2]", play.Saved()["gamedata"]);
