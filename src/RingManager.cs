@@ -244,7 +244,8 @@ public class RingManager : ManualSingletonMono<RingManager>
 
     public void DestroyRing()
     {
-        for (int i = 1; i < mRingHolder.transform.childCount; i++)
+        int ringIndex = mCurrentIndex;
+        for (int i = 1; i < mRingHolder.transform.childCount && mCurrentIndex == ringIndex; i++)
         {
             var child = mRingHolder.transform.GetChild(i);
 

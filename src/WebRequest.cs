@@ -43,7 +43,10 @@ public class WebRequest {
 			foreach (var item in mParams) {
 				data.AddField(item.Key, item.Value);
 			}
-			www = new WWW(mUrl, data);
+			foreach (var header in data.headers) {
+				headers[header.Key] = header.Value;
+			}
+			www = new WWW(mUrl, data.data, headers);
 		}
 
 		float requestTime = Time.realtimeSinceStartup + 10f;
@@ -51,6 +54,7 @@ public class WebRequest {
 		if (mCallback != null) {
 			mCallback(string.IsNullOrEmpty(www.text) ? www.error : www.text);
 		}
+		www.Dispose();
 	}
 
 	public IEnumerator StartJsonRequest() {

@@ -20,15 +20,16 @@ namespace UnityEngine
 			if (postData != null) { request.Content = new ByteArrayContent(postData); }
 			foreach (KeyValuePair<string, string> header in headers ?? new Dictionary<string, string>())
 			{
-				request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+				if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+				{
+					request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+				}
 			}
 			Send(request);
 		}
 
-		public WWW(string url, WWWForm form)
-		{
-			Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.mFields) });
-		}
+		/// <summary> The request ended and its response was released when constructed: nothing is left to free. </summary>
+		public void Dispose() { }
 
 		private void Send(HttpRequestMessage request)
 		{
@@ -54,5 +55,12 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> mFields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { mFields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+
+		public byte[] data { get { return new FormUrlEncodedContent(mFields).ReadAsByteArrayAsync().Result; } }
+
+		public Dictionary<string, string> headers
+		{
+			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
+		}
 	}
 }

@@ -68,7 +68,8 @@ public class SurfaceTests
 			post.SetUrl("http://127.0.0.1:" + port + "/post");
 			post.AddParam("name", "ring");
 			post.AddParam("level", "3");
-			Assert.Equal("POST  name=ring&level=3", Request(post));
+			post.Addheader("X-Token", "def");
+			Assert.Equal("POST def name=ring&level=3", Request(post));
 
 			WebRequest fail = new WebRequest();
 			fail.SetUrl("http://127.0.0.1:" + port + "/fail");
@@ -191,12 +192,15 @@ public class SurfaceTests
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
 		Scene.Build();
-		Frames(200);
+		Frames(216);
+		Engine.Tap();
+		Frames(30);
 		Singleton<GameData>.instance.CheatLevel(7);
 		Assert.Equal("Level 7", Active("LevelText").GetComponent<Text>().text);
 
+		// The shot broke the ring's last block, so the ring completes before the loop ends.
 		ManualSingletonMono<RingManager>.instance.DestroyRing();
-		Assert.Equal(56, Singleton<GameData>.instance.CurrentScore);
+		Assert.Equal(3 + 6 * 7, Singleton<GameData>.instance.CurrentScore);
 		Assert.Equal(0.5f, ManualSingletonMono<RingManager>.instance.CurrentProgress);
 		Assert.Equal(8, Engine.Objects.Count(go => go.name == "Break(Clone)" && go.activeInHierarchy));
 	}
