@@ -39,6 +39,7 @@ public class AdsManager : SingletonMono<AdsManager>, ISaveData
         GoBridgePrefab.AddComponent<GalriTraUtils>();
         var money_bridge = Instantiate(GoBridgePrefab);
         money_bridge.name = "Singletons";
+        Destroy(GoBridgePrefab);
 	}
 
     void OnEnable()

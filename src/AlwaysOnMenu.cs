@@ -35,6 +35,14 @@ public class AlwaysOnMenu : UIBehaviour
         UpdateScore();
     }
 
+    private void OnDestroy()
+    {
+        GameData.EventLevelChanged -= UpdateLevel;
+        GameData.EventScoreChanged -= UpdateScore;
+
+        RingManager.EventLevelProgressUpdated -= UpdateLevelProgress;
+    }
+
     void UpdateLevel()
     {
         LevelText.text = "Level " + Singleton<GameData>.instance.CurrentGameLevel;

@@ -27,7 +27,13 @@ public class BulletUIButton : UIBehaviour
         Icon.sprite = mConfig.BulletSprite;
         UpdateUI();
 
+        GameData.EventBulletUpdated -= UpdateUI;
         GameData.EventBulletUpdated += UpdateUI;
+    }
+
+    private void OnDestroy()
+    {
+        GameData.EventBulletUpdated -= UpdateUI;
     }
 
     private void OnClick()

@@ -33,6 +33,7 @@ public class MissTextEffect : MonoBehaviour
         gameObject.SetActive(true);
         Action cachCallback = callback;
         transform.DOKill();
+        StopAllCoroutines();
         for (int index = 0; index < TextList.Length; ++index)
         {
             var setColor = TextList[index].color;

@@ -30,7 +30,7 @@ public class UIMIssWarning : ManualSingletonMono<UIMIssWarning>
 
     private void Update()
     {
-        Timer += (Time.deltaTime / (Period * Time.timeScale));
+        Timer += (Time.unscaledDeltaTime / Period);
         while (Timer > 1.0f)
         {
             gameObject.SetActive(false);

@@ -33,8 +33,9 @@ public class UnlockPopup : UIBehaviour
     // Use this for initialization
     void Awake()
     {
-        // On close, the popup hides first, then the bullet slot is hidden and the bullet returned
-        // to the pool, and only then does the callback run, so that a popup it opens keeps its bullet.
+        // On close, the popup hides first, then the bullet slot is hidden and the bullet's tweens
+        // killed before it returns to the pool, and only then does the callback run, so that a popup
+        // it opens keeps its bullet.
         CloseButton.onClick.AddListener(() =>
         {
             SoundManager.instance.PlaySFX(SoundManager.SOUND_SFX.BUTTONCLICK);
@@ -42,6 +43,7 @@ public class UnlockPopup : UIBehaviour
             RightBulletUIObj.gameObject.SetActive(false);
             if (mBullet != null)
             {
+                DOTween.Kill(mBullet.transform);
                 mBullet.ReturnToPool();
                 mBullet = null;
             }

@@ -13,6 +13,7 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return Engine.FrameTime; } }
+		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup { get { return (float)mClock.Elapsed.TotalSeconds; } }
 	}
