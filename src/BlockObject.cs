@@ -30,7 +30,7 @@ public class BlockObject : PooledObject
         mRotateDirection += Random.insideUnitSphere * 0.1f;
         mRotateDirection.Normalize();
 
-        transform.Rotate(mRotateDirection * 1f);
+        transform.Rotate(mRotateDirection * GlobalInfo.RotateSpeed);
     }
 
     public override void ReturnToPool()

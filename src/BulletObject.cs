@@ -43,8 +43,8 @@ public class BulletObject : PooledObject
         {
             mIdleTween.Kill();
         }
-        float mul = Mathf.Min(1f + RingManager.instance.CurrentCombo * 0.1f, 1.9f);
-        float size = 0.38f * mul;
+        float mul = Mathf.Min(1f + RingManager.instance.CurrentCombo * 0.1f, GlobalInfo.BallMaxComboScale);
+        float size = GlobalInfo.BallDefaultScale * mul;
         transform.localScale = new Vector3(size, size, size);
         mIdleTween = transform.DOScale(0.513f * mul, 1f).SetEase(Ease.OutBounce).SetLoops(-1, LoopType.Yoyo);
     }

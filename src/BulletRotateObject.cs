@@ -29,8 +29,8 @@ public class BulletRotateObject : BulletObject
         {
             mIdleTween.Kill();
         }
-        float mul = Mathf.Min(1f + RingManager.instance.CurrentCombo * 0.1f, 1.9f);
-        float size = 0.38f * mul;
+        float mul = Mathf.Min(1f + RingManager.instance.CurrentCombo * 0.1f, GlobalInfo.BallMaxComboScale);
+        float size = GlobalInfo.BallDefaultScale * mul;
         transform.localScale = new Vector3(size, size, size);
         transform.rotation = Quaternion.Euler(0, 0, 35);
         mIdleTween = transform.DORotate(new Vector3(0, 360f, 35), 2, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);

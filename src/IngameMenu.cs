@@ -71,7 +71,7 @@ public class IngameMenu : UIBehaviour
         ContinueByMoney.onClick.AddListener(() =>
         {
             ManualSingletonMono<SoundManager>.instance.PlaySFX(SoundManager.SOUND_SFX.BUTTONCLICK);
-            if (Singleton<GameData>.instance.UseMoney(10))
+            if (Singleton<GameData>.instance.UseMoney(GlobalInfo.RestartMoneyCost))
             {
                 mIsAlreadyInterract = true;
                 RebornHolder.gameObject.SetActive(false);
@@ -131,11 +131,11 @@ public class IngameMenu : UIBehaviour
         WatchAdsButton.gameObject.SetActive(true);
 
         var waitTime = new WaitForEndOfFrame();
-        float timeRemain = 5f;
+        float timeRemain = GlobalInfo.AdsWaitTime;
         while (timeRemain > 0f && !mIsAlreadyInterract)
         {
             timeRemain -= Time.deltaTime;
-            AdsTimer.fillAmount = Mathf.Clamp01(timeRemain / 5f);
+            AdsTimer.fillAmount = Mathf.Clamp01(timeRemain / GlobalInfo.AdsWaitTime);
             yield return waitTime;
         }
         WatchAdsButton.gameObject.SetActive(false);

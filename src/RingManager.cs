@@ -191,7 +191,7 @@ public class RingManager : ManualSingletonMono<RingManager>
         }
 
         bool isComplete = true;
-        for (int i = 1; i < mRingHolder.transform.childCount; i++)
+        for (int i = BlockBeginIndex; i < mRingHolder.transform.childCount; i++)
         {
             var child = mRingHolder.transform.GetChild(i);
 
@@ -245,7 +245,7 @@ public class RingManager : ManualSingletonMono<RingManager>
     public void DestroyRing()
     {
         int ringIndex = mCurrentIndex;
-        for (int i = 1; i < mRingHolder.transform.childCount && mCurrentIndex == ringIndex; i++)
+        for (int i = BlockBeginIndex; i < mRingHolder.transform.childCount && mCurrentIndex == ringIndex; i++)
         {
             var child = mRingHolder.transform.GetChild(i);
 
