@@ -102,8 +102,7 @@ public class BulletObject : PooledObject
         }
 
         mRenderer.sharedMaterial.color = newColor;
-        var c = mTrail.startColor;
-        newColor.a = c.a;
+        newColor.a = mTrail.startColor.a;
         mTrail.startColor = newColor;
 
         newColor.a = mTrail.endColor.a;

@@ -28,7 +28,6 @@ public class CompleteTextEffect : MonoBehaviour
     public void StartEffect(Action callback, float delay)
     {
         gameObject.SetActive(true);
-        Action cachCallback = callback;
         transform.DOKill();
         for (int index = 0; index < TextList.Length; ++index)
         {
@@ -55,9 +54,9 @@ public class CompleteTextEffect : MonoBehaviour
                        .OnComplete(() =>
                        {
                            gameObject.SetActive(false);
-                           if (cachCallback != null)
+                           if (callback != null)
                            {
-                               cachCallback.Invoke();
+                               callback.Invoke();
                            }
                        });
             });

@@ -31,7 +31,6 @@ public class MissTextEffect : MonoBehaviour
     public void StartEffect(Action callback, float delay)
     {
         gameObject.SetActive(true);
-        Action cachCallback = callback;
         transform.DOKill();
         StopAllCoroutines();
         for (int index = 0; index < TextList.Length; ++index)
@@ -50,9 +49,9 @@ public class MissTextEffect : MonoBehaviour
                StartCoroutine(CRDelayFunction(1f, () =>
                 {
                     gameObject.SetActive(false);
-                    if(cachCallback != null)
+                    if(callback != null)
                     {
-                        cachCallback();
+                        callback();
                     }
                 }));
             });

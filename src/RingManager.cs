@@ -62,7 +62,7 @@ public class RingManager : ManualSingletonMono<RingManager>
     {
         get
         {
-            return 1 - Mathf.Clamp01((float)mLevelRemainBlock / (float)mLevelMaxBlock);
+            return 1 - Mathf.Clamp01((float)mLevelRemainBlock / mLevelMaxBlock);
         }
     }
 
@@ -132,14 +132,14 @@ public class RingManager : ManualSingletonMono<RingManager>
             block.transform.localScale = shapeData.GetBlockScale(i);
             block.transform.localRotation = Quaternion.Euler(shapeData.GetBlockRotation(i));
 
-            var redMat = Resources.Load<Material>("ConfigMaterial/" + shapeData.GetBlockMaterial(i));
+            var blockMat = Resources.Load<Material>("ConfigMaterial/" + shapeData.GetBlockMaterial(i));
             var breakMat = Resources.Load<Material>("ConfigMaterial/" + shapeData.GetBreakMaterial(i));
 
             block.gameObject.tag = shapeData.GetBlockMaterial(i) != eBlockMaterial.RedDead ? "Block" : "Dead";
 
             block.SetData(Resources.Load<Mesh>("Meshes/" + shapeData.GetBlockType(i)),
                             Resources.Load<Mesh>("LowMeshes/" + shapeData.GetBlockType(i)),
-                            redMat, breakMat);
+                            blockMat, breakMat);
 
             var blockIndicator = SingletonMono<PoolManager>.instance.GetBlockIndicator();
             blockIndicator.transform.SetParent(mRingHolder.transform.GetChild(0));
